@@ -1,0 +1,22 @@
+using System;
+
+[Serializable]
+public class InvestorData
+{
+    public int Multiplier;
+    public string Divisor;
+    public double InvestorMultiplierPercent;
+
+    private double divisorBI;
+
+	/// <summary>
+	/// Parses Divisor once and caches it. A value that parses to 0 is parsed again on every call.
+	/// </summary>
+	public double GetDivisor() {
+		if (divisorBI == 0) {
+			divisorBI = System.Convert.ToDouble(Divisor);
+		}
+		
+		return divisorBI;
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class MarkAsDirty : MonoBehaviour {
+    [SerializeField]
+    private UILabel labelToMark;
+    private float waitForTime = 2.0f;
+    private float currenTime = 0.0f;
+
+    private bool wasActive = false;
+    private bool setToRunLogic = false;
+
+	void Update () {
+	
+        if (gameObject.activeSelf == true && wasActive == false) {
+            setToRunLogic = true;
+        }
+
+        if (setToRunLogic == true) {
+            currenTime += Time.deltaTime;
+
+            if (currenTime < waitForTime) {
+                labelToMark.SetDirty();
+            }
+            else {
+                currenTime = 0.0f;
+                setToRunLogic = false;
+            }
+        }
+
+        wasActive = gameObject.activeSelf;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NoAdsPopup : GenericPopup
+{
+    // Use this for initialization
+    void Start ()
+    {
+        this.identifier = "NoAdsPopup";
+    }
+}
