@@ -64,7 +64,7 @@ public class UpgradeSlideoutPopulator : BaseSlideout
 				tempCell.GetComponent<SingleCell> ().SetupCell (this, gameController, currentUpgrade, currentUpgrade.SpriteName, LocalisationController.GetString("purchase"), currentUpgrade.GetCost (), currentUpgrade.Name, string.Empty, LocalisationController.GetFormattedString("getMultiplierToAll", currentUpgrade.UpgradeMultiplier.ToString ()), gameController.currencyController, scrollView, true);
 				allCells.Add (tempCell);
 			}
-			if (currentUpgrade.GetUpgradeType () == UpgradeData.UpgradeType.Normal) {
+			if (currentUpgrade.GetUpgradeType () == UpgradeData.UpgradeType.Investment) {
 				tempCell.GetComponent<SingleCell> ().SetupCell (this, gameController, currentUpgrade, currentUpgrade.SpriteName, LocalisationController.GetString("purchase"), currentUpgrade.GetCost (), currentUpgrade.Name, string.Empty, LocalisationController.GetFormattedString("getMultiplierToX", currentUpgrade.UpgradeMultiplier.ToString (), LocalisationController.GetString(currentUpgrade.NameOfInvestment)), gameController.currencyController, scrollView, true);
 				allCells.Add (tempCell);
 			}
@@ -95,7 +95,7 @@ public class UpgradeSlideoutPopulator : BaseSlideout
 						currentCell.GetComponent<SingleCell> ().SetupCell (this, gameController, nextLevelData, nextLevelData.SpriteName, LocalisationController.GetString("purchase"), nextLevelData.GetCost (), nextLevelData.Name, string.Empty, LocalisationController.GetFormattedString("getMultiplierToAll", nextLevelData.UpgradeMultiplier.ToString ()), gameController.currencyController, scrollView, true);
 						break;
 					}
-					if (nextLevelData.GetUpgradeType () == UpgradeData.UpgradeType.Normal) {
+					if (nextLevelData.GetUpgradeType () == UpgradeData.UpgradeType.Investment) {
 						currentCell.GetComponent<SingleCell> ().SetupCell (this, gameController, nextLevelData, nextLevelData.SpriteName, LocalisationController.GetString("purchase"), nextLevelData.GetCost (), nextLevelData.Name, string.Empty, LocalisationController.GetFormattedString("getMultiplierToX", nextLevelData.UpgradeMultiplier.ToString (), LocalisationController.GetString(nextLevelData.NameOfInvestment)), gameController.currencyController, scrollView, true);
 						break;
 					}

@@ -1,0 +1,14 @@
+/// <summary>
+/// The tutorial stages that HackyRubbishTutorialMegaExtreme switches the colliders for.
+/// </summary>
+public enum TutorialState
+{
+	tapNumbers = 1,
+	buyTwo,
+	buyThree,
+	tapAgain,
+	invest,
+	other,
+	highlightDone,
+	complete
+}
