@@ -144,6 +144,8 @@ public class Host
     static void Describe(GameObject go, int depth, StringBuilder text)
     {
         if (!go.activeInHierarchy) return;
+        Vector3 at = go.transform.position;
+        if (Math.Abs(at.x) > Screen.width || Math.Abs(at.y) > Screen.height / 2f) return;
         SlideoutController slideout = go.GetComponent<SlideoutController>();
         if (slideout != null && slideout.currentState == SlideoutController.SlideoutState.Closed) return;
         var parts = new List<string>();
@@ -157,7 +159,7 @@ public class Host
         if (toggle != null) parts.Add(toggle.value ? "on" : "off");
         bool button = go.GetComponent<UIButton>() != null || toggle != null || go.GetComponent<UIInput>() != null;
         if (button && !Reachable(go)) parts.Add("(off)");
-        bool shown = parts.Count > 0 || button;
+        bool shown = parts.Count > 0 || button || go.GetComponents<MonoBehaviour>().Any(c => c.GetType().Assembly == typeof(GameController).Assembly);
         if (shown)
             text.Append(new string(' ', depth * 2)).Append(button ? "[" + go.name + "]" : go.name).Append(parts.Count > 0 ? ": " + string.Join(" ", parts) : "").Append('\n');
         for (int i = 0; i < go.transform.childCount; i++)

@@ -49,7 +49,7 @@ public class ClaimInvestorPopup : GenericPopup
 	{
 		if(hCCost <= gameController.currencyController.GetHardCurrency())
 		{
-			gameController.currencyController.RemoveHardCurrency(-hCCost);
+			gameController.currencyController.RemoveHardCurrency(hCCost);
 			gameController.ResetForInvestors(true);
 			gameController.popupController.ClosePopup();
 		}else{

@@ -73,7 +73,7 @@ public class CurrencyController : MonoBehaviour
 
     public void RemoveCurrency(int amountToRemove)
 	{
-		playerCurrency += amountToRemove;
+		playerCurrency -= amountToRemove;
 
         // Just to make sure we dont go into -, can only really happen when cheating
 		if(playerCurrency < 0)
@@ -85,7 +85,7 @@ public class CurrencyController : MonoBehaviour
 
     public void RemoveCurrency(double amountToRemove)
     {
-        playerCurrency += amountToRemove;
+        playerCurrency -= amountToRemove;
 
         // Just to make sure we dont go into -, can only really happen when cheating
         if(playerCurrency < 0)
@@ -114,7 +114,8 @@ public class CurrencyController : MonoBehaviour
 
 	public void RemoveHardCurrency(int amountToRemove)
 	{
-		hardCurrency += amountToRemove;
+		hardCurrency -= amountToRemove;
+		EventManager.TriggerEvent(hardCurrencySpentEventKey, new EventArgsHardCurrencySpent(hardCurrency, amountToRemove));
 	}
 
 	public bool CheckHardCurrency(int amountToCheck)

@@ -213,6 +213,7 @@ public class SaveLoadDataController : MonoBehaviour {
         gameController.tutorialController.hasSeenUpgradeMessage = false;
         
         gameController.LoadStatistics(0.0f, 0, 0.0f, 0.0f);
+        gameController.SaveStatistics();
 
         SaveData();
     }

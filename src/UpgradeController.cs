@@ -31,6 +31,7 @@ public class UpgradeController : MonoBehaviour
         allUpgrades = _data;
         purchasedInvestmentUpgrades = new List<UpgradeData>();
         gameController = _gC;
+        ResetStadiumUpgrade();
     }
 
     /// <summary>

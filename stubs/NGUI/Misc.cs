@@ -63,10 +63,7 @@ public static class NGUITools
     // Copies the prefab's hierarchy under parent, keeping its local position and its name.
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
-        GameObject go = Object.Instantiate(prefab);
-        go.name = prefab.name;
-        if (parent != null) go.transform.SetParent(parent.transform, false);
-        return go;
+        return parent != null ? prefab.Clone(parent.transform) : Object.Instantiate(prefab);
     }
 
     // Both ends inclusive, as NGUI's.

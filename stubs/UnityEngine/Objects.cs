@@ -311,7 +311,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized && !f.IsInitOnly)
+                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly)
                         yield return f;
         }
 
