@@ -125,11 +125,17 @@ public class TutorialController : MonoBehaviour
 				EventManager.StopListening("closePressed", ClosePressed);
 				// Stage 8 is the hub that stages 7, 9, 14, 15, 16, 17 and 18 return to, so it
 				// removes all of their listeners and can be re-entered from any of them.
+				EventManager.StopListening("tappedScreen", TappedScreenPart5);
 				EventManager.StopListening("tappedScreen", TappedScreenPart7);
 				EventManager.StopListening("closePressed", ClosePressed3);
 				EventManager.StopListening("upgradeScreenDismissed", UpgradeDismissed);
 				EventManager.StopListening("tutorialDismisser", UpgradeDismissed);
 				EventManager.StopListening("boostScreenDismissed", ClosePressed3);
+				// It drops its own listeners too, so each re-entry adds them only once.
+				EventManager.StopListening("tappedScreen", TappedScreenPart4);
+				EventManager.StopListening("upgradePressed", UpgradePressed);
+				EventManager.StopListening("boostsPressed", BoostsPressed);
+				EventManager.StopListening("hcMenuPressed", HCMenuPressed);
 				tutorialDismisser.DisableCollider();
 
 				// Counts the side lessons still unseen. When there are none, the tutorial skips to
@@ -165,9 +171,10 @@ public class TutorialController : MonoBehaviour
 
 				if (numOfActiveListeners == 0)
 				{
-					// This call is recursive. When it returns, the rest of this case, the stage
-					// event and the save run again with tutorialProgress already 19.
+					// Stage 19 shows, broadcasts and saves itself; the rest of this case would hide
+					// its text again.
 					SetTutorialProgress(19);
+					return;
 				}
 				else
 				{
