@@ -54,7 +54,7 @@ public class Host
         string rest = words.Length > 1 ? words[1] : "";
         switch (words[0])
         {
-            case "click": Click(Find(rest)); break;
+            case "click": if (GUI.drawn.Contains(rest)) Press(rest); else Click(Find(rest)); break;
             case "hold":
                 int space = rest.LastIndexOf(' ');
                 Hold(Find(rest.Substring(0, space)), Seconds(rest.Substring(space + 1)));
@@ -93,7 +93,6 @@ public class Host
         int hash = name.LastIndexOf('#');
         if (hash > 0) { index = int.Parse(name.Substring(hash + 1)); name = name.Substring(0, hash); }
         GameObject found = Active(Scene.Root).Where(go => go.name == name).Skip(index - 1).FirstOrDefault();
-        if (found == null && GUI.drawn.Contains(name)) return null;
         return found ?? throw new ArgumentException("nothing active is named " + name);
     }
 
@@ -113,13 +112,20 @@ public class Host
 
     public void Click(GameObject go)
     {
-        if (go == null) { GUI.pressed = GUI.drawn.First(); Wait(Step); return; }
         if (!Reachable(go)) { Console.WriteLine("! " + go.name + " can't be tapped now"); return; }
         UICamera.lastEventPosition = new Vector2(go.transform.position.x + Screen.width / 2f, go.transform.position.y + Screen.height / 2f);
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");
         Wait(2 * Step);
+    }
+
+    // An OnGUI button, by its text: the next OnGUI that draws it reports the press.
+    public void Press(string text)
+    {
+        GUI.pressed = text;
+        Wait(Step);
+        GUI.pressed = null;
     }
 
     public void Hold(GameObject go, float seconds)

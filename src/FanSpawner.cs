@@ -28,6 +28,7 @@ public class FanSpawner : MonoBehaviour {
                 if(fansList[x] != null && fansList[x].activeSelf == false) {
                     fansList[x].GetComponent<WaypointMover>().Setup();
                     isWaypointMoverReady = true;
+                    break;
                 }
             }
             //If there aren't any ready in the entire gameobject list, create a new one
