@@ -79,7 +79,7 @@ public class Host
             case "show": Console.Write(Show(rest)); break;
             case "pause": Frames.Pause(true); Frames.Focus(false); break;
             case "resume": Frames.Pause(false); Frames.Focus(true); Wait(Step); break;
-            case "quit": Frames.Quit(); Quit = true; break;
+            case "quit": Frames.Quit(); Frames.UnloadScene(); PlayerPrefs.Save(); Quit = true; break;
             default: Console.WriteLine("! unknown command: " + words[0]); break;
         }
     }
