@@ -14,7 +14,10 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF'); } }
     }
 
-    public class AudioClip : Object { }
+    public class AudioClip : Object
+    {
+        internal float length;
+    }
 
     public class Texture : Object
     {
@@ -77,11 +80,14 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
+        private bool playing;
+        private float endsAt;
+        // A clip that doesn't loop stops playing at its end, in game time.
+        public bool isPlaying { get { return playing && (loop || Time.time < endsAt); } }
         public AudioClip lastOneShot { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { playing = clip != null; if (playing) endsAt = Time.time + clip.length; }
+        public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (!mute) lastOneShot = oneShot; }
     }
 

@@ -59,12 +59,15 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             switch (Path.GetExtension(file))
             {
-                case ".wav": return type.IsAssignableFrom(typeof(AudioClip)) ? new AudioClip { name = name } : null;
+                case ".wav": return type.IsAssignableFrom(typeof(AudioClip)) ? new AudioClip { name = name, length = WavLength(File.ReadAllBytes(file)) } : null;
                 case ".json": case ".txt": case ".bytes":
                     return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(File.ReadAllBytes(file)) { name = name } : null;
             }
             return null;
         }
+
+        // A plain PCM .wav: the data chunk's size over the byte rate.
+        private static float WavLength(byte[] wav) { return BitConverter.ToInt32(wav, 40) / (float)BitConverter.ToInt32(wav, 28); }
 
         public static void UnloadUnusedAssets() { }
         public static void UnloadAsset(Object asset) { }
