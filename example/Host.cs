@@ -141,11 +141,12 @@ public class Host
         return text.ToString();
     }
 
-    static void Describe(GameObject go, int depth, StringBuilder text)
+    // A scroll view's content shows whole, as the player scrolls to what lies beyond the screen.
+    static void Describe(GameObject go, int depth, StringBuilder text, bool scrolled = false)
     {
         if (!go.activeInHierarchy) return;
         Vector3 at = go.transform.position;
-        if (Math.Abs(at.x) > Screen.width || Math.Abs(at.y) > Screen.height / 2f) return;
+        if (!scrolled && (Math.Abs(at.x) > Screen.width || Math.Abs(at.y) > Screen.height / 2f)) return;
         SlideoutController slideout = go.GetComponent<SlideoutController>();
         if (slideout != null && slideout.currentState == SlideoutController.SlideoutState.Closed) return;
         var parts = new List<string>();
@@ -163,6 +164,6 @@ public class Host
         if (shown)
             text.Append(new string(' ', depth * 2)).Append(button ? "[" + go.name + "]" : go.name).Append(parts.Count > 0 ? ": " + string.Join(" ", parts) : "").Append('\n');
         for (int i = 0; i < go.transform.childCount; i++)
-            Describe(go.transform.GetChild(i).gameObject, shown ? depth + 1 : depth, text);
+            Describe(go.transform.GetChild(i).gameObject, shown ? depth + 1 : depth, text, scrolled || go.GetComponent<UIScrollView>() != null);
     }
 }

@@ -389,9 +389,9 @@ public class SingleCell : MonoBehaviour
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
-						parentSlideout.Repopulate(purchasableItem) ;
-						
 						myCurrencyCont.RemoveCurrency(cost) ;
+						
+						parentSlideout.Repopulate(purchasableItem) ;
 						
 						heldButton = 0 ;
 						whichState += 1 ;
@@ -406,9 +406,9 @@ public class SingleCell : MonoBehaviour
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
-						parentSlideout.Repopulate(purchasableItem) ;
-						
 						myCurrencyCont.RemoveCurrency(cost) ;
+						
+						parentSlideout.Repopulate(purchasableItem) ;
 						
 						heldButton = 0 ;
 						whichState += 1 ;
@@ -422,9 +422,9 @@ public class SingleCell : MonoBehaviour
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
-						parentSlideout.Repopulate(purchasableItem) ;
-						
 						myCurrencyCont.RemoveCurrency(cost) ;
+						
+						parentSlideout.Repopulate(purchasableItem) ;
 
 						heldButton = 0 ;
 
