@@ -23,6 +23,9 @@ public class Host
         foreach (string file in new[] { 1, 2, 3, 4, 5 }.Select(i => "Metadata/HCBundles" + i))
             foreach (HCBundle bundle in Newtonsoft.Json.Linq.JObject.Parse(Resources.Load<TextAsset>(file).text).First.First.ToObject<List<HCBundle>>())
                 UnityPurchasing.Prices[bundle.ProductID] = "$" + bundle.Price.ToString("0.00", CultureInfo.InvariantCulture);
+        // The achievements on the dashboards: Google Play's ids as GameController.SetupAchievements maps them, Amazon's numbers.
+        GooglePlayGames.PlayGamesPlatform.Instance.AchievementIds = Enumerable.Range(1, 8).Select(i => "ACHIEVEMENT_ID_" + i).ToList();
+        GameCircleSocial.Instance.AchievementIds = Enumerable.Range(1, 8).Select(i => i.ToString()).ToList();
         Scene = Scene.Build();
         Wait(Step);
     }
