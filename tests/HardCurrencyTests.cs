@@ -202,7 +202,7 @@ public class HardCurrencyTests
         SkipTutorial(p);
         p.Run("click StoreButton", "wait 1");
         var cells = Enumerable.Range(1, 4).Select(i => p.Host.Find("HCCell#" + i)).ToList();
-        var shades = cells.Select(c => c.transform.Find("Background").GetComponent<UISprite>().color).ToList();
+        var shades = Enumerable.Range(1, 4).Select(i => p.Host.Find("Background#" + i).GetComponent<UISprite>().color).ToList();
         Assert.Equal(shades[0], shades[1]);
         Assert.Equal(shades[2], shades[3]);
         Assert.NotEqual(shades[0], shades[2]);

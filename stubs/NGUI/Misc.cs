@@ -53,7 +53,6 @@ public class UICamera : MonoBehaviour
 {
     // Where the last touch or click happened, in screen pixels; set by the host.
     public static Vector2 lastEventPosition;
-    public static GameObject hoveredObject;
 }
 
 public static class NGUITools
@@ -70,5 +69,4 @@ public static class NGUITools
     public static int RandomRange(int min, int max) { return min >= max ? min : Random.Range(min, max + 1); }
 
     public static void MarkParentAsChanged(GameObject go) { }
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

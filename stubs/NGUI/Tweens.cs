@@ -7,10 +7,7 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
     public static UITweener current;
-    public Style style = Style.Once;
     public float duration = 1f;
     public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -19,7 +16,6 @@ public abstract class UITweener : MonoBehaviour
     private bool forward = true;
 
     public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
-    public bool playingForward { get { return forward; } }
 
     public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
@@ -51,10 +47,7 @@ public abstract class UITweener : MonoBehaviour
             dt = waited - delay;
         }
         factor += duration <= 0f ? (forward ? 1f : -1f) : (forward ? dt : -dt) / duration;
-        if (style == Style.Loop && (factor > 1f || factor < 0f)) factor -= (float)Math.Floor(factor);
-        else if (style == Style.PingPong && factor > 1f) { factor = 2f - factor; forward = false; }
-        else if (style == Style.PingPong && factor < 0f) { factor = -factor; forward = true; }
-        else if (style == Style.Once && (forward ? factor >= 1f - 1e-5f : factor <= 1e-5f))
+        if (forward ? factor >= 1f - 1e-5f : factor <= 1e-5f)
         {
             factor = forward ? 1f : 0f;
             Sample(factor, true);

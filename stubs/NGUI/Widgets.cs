@@ -12,14 +12,12 @@ public class UIWidget : MonoBehaviour
     public int depth;
     public Color color = Color.white;
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
-    // The object SetAnchor last anchored this widget to.
-    public GameObject anchorTarget;
 
     public float alpha { get { return color.a; } set { color.a = value; } }
 
     public void MakePixelPerfect() { }
     public void SetDirty() { }
-    public void SetAnchor(GameObject target, int left, int bottom, int right, int top) { anchorTarget = target; }
+    public void SetAnchor(GameObject target, int left, int bottom, int right, int top) { }
 }
 
 public class UILabel : UIWidget

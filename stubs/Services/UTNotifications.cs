@@ -17,11 +17,9 @@ namespace UTNotifications
         private readonly List<ScheduledNotification> scheduled = new List<ScheduledNotification>();
 
         public IReadOnlyList<ScheduledNotification> Scheduled { get { return scheduled; } }
-        public bool Initialized { get; private set; }
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
-            Initialized = true;
             return true;
         }
 

@@ -84,11 +84,10 @@ namespace UnityEngine
         private float endsAt;
         // A clip that doesn't loop stops playing at its end, in game time.
         public bool isPlaying { get { return playing && (loop || Time.time < endsAt); } }
-        public AudioClip lastOneShot { get; private set; }
 
         public void Play() { playing = clip != null; if (playing) endsAt = Time.time + clip.length; }
         public void Stop() { playing = false; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (!mute) lastOneShot = oneShot; }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale) { }
     }
 
     public class Camera : Behaviour

@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation) { localPosition += translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-
-        public Transform Find(string childName) { return children.FirstOrDefault(c => c.name == childName); }
     }
 
     public static class Frames
@@ -57,16 +55,14 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.frameCount++;
             List<MonoBehaviour> live = Live();
             foreach (MonoBehaviour mb in live)
                 if (!mb.started && mb.isActiveAndEnabled) { mb.started = true; Messages.Call(mb, "Start"); }
-            Time.deltaTime = Time.fixedDeltaTime = deltaTime;
             Run(live, "FixedUpdate");
             Run(live, "Update");
             foreach (MonoBehaviour mb in live)
                 foreach (Coroutine co in mb.coroutines.ToArray())
-                    if (mb.isActiveAndEnabled || mb.coroutines.Contains(co)) Resume(mb, co);
+                    Resume(mb, co);
             Run(live, "LateUpdate");
             Run(live, "OnGUI");
             Input.EndFrame();

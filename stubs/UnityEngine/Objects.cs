@@ -30,7 +30,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj) { Frames.QueueDestroy(obj); }
-        public static void Destroy(Object obj, float t) { Frames.QueueDestroy(obj); }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original)
@@ -57,7 +56,6 @@ namespace UnityEngine
         private bool active = true;
         internal bool isTemplate;
         public Transform transform { get; private set; }
-        public string tag = "Untagged";
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name)
@@ -120,17 +118,6 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            if (found != null) return found;
-            foreach (Transform child in transform.children)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null); }
         public void SendMessage(string methodName, object value)
@@ -160,7 +147,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(src.name);
             copy.active = src.active;
-            copy.tag = src.tag;
             map[src] = copy;
             map[src.transform] = copy.transform;
             copy.transform.localPosition = src.transform.localPosition;
@@ -185,11 +171,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
@@ -274,8 +258,6 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines) co.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // Finds and calls the engine's messages by name, as Unity does, on any access level.

@@ -12,10 +12,8 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float fixedDeltaTime = 0.02f;
         public static float time;
         public static float timeScale = 1f;
-        public static int frameCount;
     }
 
     public static class Resources
@@ -113,7 +111,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string s) ? s : defaultValue; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
