@@ -113,15 +113,7 @@ public class Host
         return go.activeInHierarchy && (collider == null || collider.enabled);
     }
 
-    public void Click(GameObject go)
-    {
-        if (!Reachable(go)) { Console.WriteLine("! " + go.name + " can't be tapped now"); return; }
-        UICamera.lastEventPosition = new Vector2(go.transform.position.x + Screen.width / 2f, go.transform.position.y + Screen.height / 2f);
-        go.SendMessage("OnPress", true);
-        go.SendMessage("OnPress", false);
-        go.SendMessage("OnClick");
-        Wait(2 * Step);
-    }
+    public void Click(GameObject go) { Hold(go, 0); }
 
     // An OnGUI button, by its text: the next OnGUI that draws it reports the press.
     public void Press(string text)
@@ -131,9 +123,11 @@ public class Host
         GUI.pressed = null;
     }
 
+    // A tap is a hold of no time: press, let go, and NGUI's click.
     public void Hold(GameObject go, float seconds)
     {
         if (!Reachable(go)) { Console.WriteLine("! " + go.name + " can't be tapped now"); return; }
+        UICamera.lastEventPosition = new Vector2(go.transform.position.x + Screen.width / 2f, go.transform.position.y + Screen.height / 2f);
         go.SendMessage("OnPress", true);
         Wait(seconds);
         go.SendMessage("OnPress", false);
