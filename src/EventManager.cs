@@ -51,6 +51,8 @@ public class EventManager : MonoBehaviour
 
 		System.Action<BaseEventArgs> thisEvent;
 		instance.eventDictionary.TryGetValue(eventName, out thisEvent);
+		// A listener is added once; adding it again changes nothing.
+		if (thisEvent != null && System.Array.IndexOf(thisEvent.GetInvocationList(), listener) >= 0) return;
 		instance.eventDictionary[eventName] = thisEvent + listener;
 	}
 

@@ -447,6 +447,7 @@ public class SaveLoadDataController : MonoBehaviour {
     #endregion
     
     void OnApplicationQuit() {
+        SaveData();
         PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString()); 
         PlayerPrefs.SetString(tvDealtimer, System.DateTime.Now.AddSeconds(gameController.tVDealModeController.GetActiveTimeRemaining()).ToBinary().ToString()); 
         PlayerPrefs.Save();
@@ -454,6 +455,7 @@ public class SaveLoadDataController : MonoBehaviour {
 
     void OnApplicationFocus(bool focusStatus) {
         if (!focusStatus) {
+            SaveData();
             PlayerPrefs.SetString(tvDealtimer, System.DateTime.Now.AddSeconds(gameController.tVDealModeController.GetActiveTimeRemaining()).ToBinary().ToString()); 
             PlayerPrefs.SetString("sysString", System.DateTime.Now.ToBinary().ToString()); 
             PlayerPrefs.Save();

@@ -131,11 +131,6 @@ public class TutorialController : MonoBehaviour
 				EventManager.StopListening("upgradeScreenDismissed", UpgradeDismissed);
 				EventManager.StopListening("tutorialDismisser", UpgradeDismissed);
 				EventManager.StopListening("boostScreenDismissed", ClosePressed3);
-				// It drops its own listeners too, so each re-entry adds them only once.
-				EventManager.StopListening("tappedScreen", TappedScreenPart4);
-				EventManager.StopListening("upgradePressed", UpgradePressed);
-				EventManager.StopListening("boostsPressed", BoostsPressed);
-				EventManager.StopListening("hcMenuPressed", HCMenuPressed);
 				tutorialDismisser.DisableCollider();
 
 				// Counts the side lessons still unseen. When there are none, the tutorial skips to

@@ -7,10 +7,11 @@ public class CoreLoopTests
 {
     // Plays the tutorial's first part as a new player does: taps to combo x2, opens the invest tab,
     // levels the hot dog stand up to 2 and closes the menu. Stage 8 gives every HUD button back.
+    // A pause then drops the combo, x3 by then, back to x1.
     static void PastTutorial(Play p)
     {
         while (p.Game.tutorialController.GetTutorialProgress() < 5) p.Run("click TapAreaContainer");
-        p.Run("click InvestButton", "click BuyButton", "click CloseButton");
+        p.Run("click InvestButton", "click BuyButton", "click CloseButton", "pause", "resume");
         Assert.True(p.Game.tutorialController.IsTutorialFinished());
     }
 
@@ -38,7 +39,7 @@ public class CoreLoopTests
     {
         using var p = new Play();
         PastTutorial(p);
-        p.Run("wait 10");   // the tutorial's combo runs out; the hot dog stand earns $2 a second at x1
+        p.Run("wait 10");   // the hot dog stand earns $2 a second at x1
         Assert.Contains("ComboLevel: x1", p.Show("ComboBar"));
         Assert.Equal(0, ComboPercent(p));
 

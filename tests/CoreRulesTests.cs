@@ -25,7 +25,7 @@ public class CoreRulesTests
     }
 
     [Fact]
-    public void EventManagerCountsListenersChangedDuringATriggerFromTheNextOne()
+    public void EventManagerAddsAListenerOnceAndCountsChangesDuringATriggerFromTheNextOne()
     {
         NewEventManager();
         var heard = new List<string>();
@@ -33,6 +33,8 @@ public class CoreRulesTests
         System.Action<EventManager.BaseEventArgs> second = a => heard.Add("second");
         System.Action<EventManager.BaseEventArgs> first = null;
         first = a => { heard.Add("first"); EventManager.StopListening("e", second); EventManager.StartListening("e", late); EventManager.StopListening("e", first); };
+        EventManager.StartListening("e", first);
+        EventManager.StartListening("e", second);
         EventManager.StartListening("e", first);
         EventManager.StartListening("e", second);
 

@@ -12,12 +12,14 @@ using Xunit;
 
 public class PersistenceTests
 {
-    // Stage 8 frees every button; with the lessons then marked seen it leads on to the end.
+    // Stage 8 frees every button. With the lessons seen but the store's, the store lesson (18) leads
+    // back to stage 8 and on to the end.
     static void SkipTutorial(Play p)
     {
         TutorialController t = p.Game.tutorialController;
+        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = true;
         t.SetTutorialProgress(8);
-        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = t.hasSeenHCMenuMessage = true;
+        t.SetTutorialProgress(18);
         t.SetTutorialProgress(8);
         t.SetTutorialProgress(20);
     }
@@ -103,7 +105,11 @@ public class PersistenceTests
         Assert.Contains("WelcomeBackEarned: $" + DoubleFormatter.Format(minutes * 60), shown);
         Assert.Contains("WelcomeBackAway: You were away for " + away, shown);
 
-        p.Run("click CloseWelcomeBack", "wait 0.5", "pause");
+        // A quit within 20 s of that start keeps what the time away paid.
+        money = Money(p);
+        p.Restart();
+        p.Run("wait 0.5", "pause");
+        Assert.InRange(Money(p), money, money + 2);
         Away(TimeSpan.FromMinutes(1.5));
         p.Run("resume");
         Assert.DoesNotContain("WelcomeBack", p.Show());
@@ -187,7 +193,7 @@ public class PersistenceTests
         var expected = new[]
         {
             "TutorialStage_1Started" + group, "SessionStarted" + group, "TutorialStage_2Started" + group,
-            "TutorialStage_8Started" + group, "TutorialStage_19Started" + group, "TutorialStage_20Started" + group,
+            "TutorialStage_8Started" + group, "TutorialStage_18Started" + group, "TutorialStage_19Started" + group, "TutorialStage_20Started" + group,
             "Prestige {InvestorsPrior=0, InvestorsAdded=" + investors.ToString(CultureInfo.InvariantCulture) + "}",
             "FirstUpgradePostTut" + group, "FirstStadiumUpgrade" + group, "StadiumUpgrade_3" + group,
             "HardCurrencySpent {WalletSize=70, Cost=50, " + ab + "}",

@@ -15,12 +15,14 @@ public class ProfileAndTutorialTests
         for (int i = 0; i < times; i++) p.Run("click TapAreaContainer");
     }
 
-    // Stage 8 frees every button; with the lessons then marked seen, it leads on to the end (stage 19).
+    // Stage 8 frees every button. With the lessons seen but the store's, the store lesson (18) leads
+    // back to stage 8 and on to the end (stage 19).
     static void SkipTutorial(Play p)
     {
         TutorialController t = p.Game.tutorialController;
+        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = true;
         t.SetTutorialProgress(8);
-        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = t.hasSeenHCMenuMessage = true;
+        t.SetTutorialProgress(18);
         t.SetTutorialProgress(8);
     }
 
@@ -77,7 +79,9 @@ public class ProfileAndTutorialTests
         p.Restart();
         p.Run("wait 1", "click ProfileButton", "click SettingsTab", "wait 0.5");
         Assert.Contains("[SoundToggle]: off", p.Show("SettingsPage"));
-        Assert.Contains("[MusicToggle]: off", p.Show("SettingsPage"));
+        Assert.Contains("[MusicToggle]: off\n    MusicToggleLabel: Music", p.Show("SettingsPage"));
+        Assert.Contains("SoundToggleLabel: Sound", p.Show("SettingsPage"));
+        Assert.Contains("ResetButtonLabel: Reset", p.Show("SettingsPage"));
         Assert.True(SoundManager.theSource.mute);
         Assert.Equal(0, SoundManager.GetIsMusicMuted());
         p.Run("click SoundToggle", "click MusicToggle");
@@ -97,6 +101,8 @@ public class ProfileAndTutorialTests
         Assert.Contains(p.Game.managerController.GetAllManagers(), m => m.IsOwned);
         p.Run("click ProfileButton", "click SettingsTab", "wait 0.5", "click ResetButton", "wait 1");
         Assert.Contains("AreYouSureText: Are you sure?", p.Show("Popups"));
+        Assert.Contains("YesResetLabel: Yes", p.Show("Popups"));
+        Assert.Contains("NoResetLabel: No", p.Show("Popups"));
         p.Run("click YesReset", "wait 1");
         Assert.Equal(new[] { 1 }.Concat(Enumerable.Repeat(0, 6)), p.Game.investmentController.GetAllInvestments().Select(i => i.level));
         Assert.DoesNotContain(p.Game.managerController.GetAllManagers(), m => m.IsOwned);
@@ -112,6 +118,10 @@ public class ProfileAndTutorialTests
         SkipTutorial(p);
         p.Run("click ProfileButton", "click AboutTab", "wait 0.5");
         Assert.Contains("Version: Version 1.3", p.Show("AboutPage"));
+        Assert.Contains("[LegalButton]\n      LegalButtonLabel: Terms and Privacy", p.Show("ProfileSlideout"));
+        Assert.Contains("ProfileTabLabel: Profile", p.Show("ProfileTabBar"));
+        Assert.Contains("SettingsTabLabel: Settings", p.Show("ProfileTabBar"));
+        Assert.Contains("AboutTabLabel: About", p.Show("ProfileTabBar"));
         Assert.Contains("[open url] http://www.gamestudio.example/privacy-policy.html", Printed(p, "click LegalButton"));
     }
 
@@ -126,7 +136,13 @@ public class ProfileAndTutorialTests
         Assert.StartsWith(typed, "Keep tapping! Each tap fills the combo bar.");
         p.Run("wait 3");
         Assert.Contains("TutorialText: Keep tapping! Each tap fills the combo bar.", p.Show("Tutorial"));
-        Tap(p, 15);
+        Tap(p, 9);
+        Assert.Equal(2, Stage(p));
+        Tap(p, 1);
+        Assert.Equal(3, Stage(p));
+        Tap(p, 5);
+        Assert.Equal(4, Stage(p));
+        Tap(p, 25); // stage 4 waits for the combo's next level up, x3 by now
         p.Run("wait 3");
         Assert.Contains("TutorialText: Great! Now open the Invest tab.", p.Show("Tutorial"));
         Assert.Contains("! TapAreaContainer can't be tapped now", Printed(p, "click TapAreaContainer"));

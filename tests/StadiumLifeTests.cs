@@ -39,7 +39,7 @@ public class StadiumLifeTests
         Assert.Equal(front + 1, Get<Renderer>(p, "StadiumLights").materials[0].renderQueue);
 
         p.Host.Find("TapAreaContainer").transform.localPosition = new Vector3(100, -200);
-        for (int i = 0; i < 30; i++) p.Run("click TapAreaContainer");
+        for (int i = 0; i < 40; i++) p.Run("click TapAreaContainer");
         ParticleSystem ring = Get<ParticleSystem>(p, "TapRing1");
         Assert.True(ring.isPlaying);
         Assert.Equal(new Vector3(100, -200), ring.transform.localPosition);

@@ -16,8 +16,10 @@ public class VideoAdTests
         int logged = Answers.Logged.Count;
         p.Run("click FeverButton");
         Assert.Contains("PreFeverPopup", p.Show("Popups"));
+        Assert.Contains("WatchFeverAdLabel: Watch", p.Show("Popups"));
         p.Run("click WatchFeverAd");
-        Assert.Contains("[AcceptFever]", p.Show("Popups"));
+        Assert.Contains("PostFeverText: Fever Mode! Each tap counts double for 30 seconds!", p.Show("Popups"));
+        Assert.Contains("AcceptFeverLabel: Accept", p.Show("Popups"));
         p.Run("click AcceptFever", "click TapAreaContainer");
         Assert.True(FeverEffects(p).activeSelf);
         Assert.Equal("feverModeFx", FeverMusic().clip.name);
@@ -28,6 +30,7 @@ public class VideoAdTests
         Assert.Null(FeverMusic().clip);
         Assert.Contains("ComboProgress", p.Show("ComboBar"));
         Assert.Matches(@"FeverEarnings: Fever Mode earned you \$[1-9]", p.Show("Popups"));
+        Assert.Contains("CloseRewardsLabel: Close", p.Show("Popups"));
         p.Run("click CloseRewards");
         Assert.Equal(0, p.Game.feverModeCurrencyAmount);
 
