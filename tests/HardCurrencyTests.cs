@@ -9,22 +9,11 @@ using Xunit;
 
 public class HardCurrencyTests
 {
-    // A player past the tutorial: its stage 8 turns every button on, and with the side lessons
-    // seen it closes at stage 20.
-    static void SkipTutorial(Play p)
-    {
-        TutorialController t = p.Game.tutorialController;
-        t.hasSeenNoTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = t.hasSeenHCMenuMessage = true;
-        t.SetTutorialProgress(8);
-        t.hasSeenGoodTapMessage = true;
-        t.SetTutorialProgress(20);
-    }
-
     [Fact]
     public void BoostsTabSellsEachBoostForHardCurrency()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         CurrencyController wallet = p.Game.currencyController;
         wallet.AddHardCurrency(375);
         Answers.Logged.Clear();
@@ -58,7 +47,7 @@ public class HardCurrencyTests
     public void ProfileClaimsInvestorsWithHardCurrencyOrByStartingAgain()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         GameController g = p.Game;
         p.Run("click ProfileButton", "wait 1");
         Assert.Contains("[ClaimInvestorsButton]: (off)", p.Show("ProfilePage"));
@@ -96,7 +85,7 @@ public class HardCurrencyTests
     public void StoreSellsTheGroupsBundlesThroughTheStore()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         List<HCBundle> bundles = p.Game.currencyController.GetHCBundles();
         p.Run("click StoreButton", "wait 1");
         for (int i = 0; i < bundles.Count; i++)
@@ -199,7 +188,7 @@ public class HardCurrencyTests
     public void StoreCellsGoTwoToARowShadedByRow()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Run("click StoreButton", "wait 1");
         var cells = Enumerable.Range(1, 4).Select(i => p.Host.Find("HCCell#" + i)).ToList();
         var shades = Enumerable.Range(1, 4).Select(i => p.Host.Find("Background#" + i).GetComponent<UISprite>().color).ToList();

@@ -12,18 +12,6 @@ using Xunit;
 
 public class PersistenceTests
 {
-    // Stage 8 frees every button. With the lessons seen but the store's, the store lesson (18) leads
-    // back to stage 8 and on to the end.
-    static void SkipTutorial(Play p)
-    {
-        TutorialController t = p.Game.tutorialController;
-        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = true;
-        t.SetTutorialProgress(8);
-        t.SetTutorialProgress(18);
-        t.SetTutorialProgress(8);
-        t.SetTutorialProgress(20);
-    }
-
     // The save says the game was last seen that long ago.
     static void Away(TimeSpan time)
     {
@@ -49,7 +37,7 @@ public class PersistenceTests
     public void StartingAgainRestoresTheSavedGame()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Game.currencyController.AddCurrency(1e8);
         p.Run("click ProfileButton", "click ClaimInvestorsButton", "click ClaimNormally");
         p.Game.currencyController.AddCurrency(5e8);
@@ -96,7 +84,7 @@ public class PersistenceTests
         Assert.InRange(Money(p) - money, minutes * 60, minutes * 60 + 1);
         Assert.DoesNotContain("WelcomeBack", p.Show());
 
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Run("quit");
         Away(TimeSpan.FromMinutes(minutes));
         p.Start();
@@ -136,7 +124,7 @@ public class PersistenceTests
         try
         {
             using var p = new Play();
-            SkipTutorial(p);
+            p.SkipTutorial();
             p.Run("wait 0.5");
             Assert.Same(store == "GooglePlay" ? PlayGamesPlatform.Instance : GameCircleSocial.Instance, Social.Active);
             Assert.True(Social.localUser.authenticated);
@@ -168,7 +156,7 @@ public class PersistenceTests
         using var p = new Play();
         string ab = "Hard_Currency_Experiment_Group=" + ExperimentsController.CurrentHardCurrencyExperimentData.Group, group = " {" + ab + "}";
         p.Run("click TapAreaContainer");
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Game.currencyController.AddCurrency(1e6);
         double investors = p.Game.investorController.GetAmountOfInvestorsForReset();
         p.Run("click ProfileButton", "click ClaimInvestorsButton", "click ClaimNormally");

@@ -27,6 +27,18 @@ public class Play : IDisposable
         Start();
     }
 
+    // A player past the tutorial. Stage 8 frees every button; with the lessons seen but the store's,
+    // the store lesson (18) leads back to stage 8 and on to the end (19, then 20).
+    public void SkipTutorial()
+    {
+        TutorialController t = Game.tutorialController;
+        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = true;
+        t.SetTutorialProgress(8);
+        t.SetTutorialProgress(18);
+        t.SetTutorialProgress(8);
+        t.SetTutorialProgress(20);
+    }
+
     public void Run(params string[] lines)
     {
         foreach (string line in lines) Host.Run(line);

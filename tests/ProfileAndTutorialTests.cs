@@ -15,16 +15,6 @@ public class ProfileAndTutorialTests
         for (int i = 0; i < times; i++) p.Run("click TapAreaContainer");
     }
 
-    // Stage 8 frees every button. With the lessons seen but the store's, the store lesson (18) leads
-    // back to stage 8 and on to the end (stage 19).
-    static void SkipTutorial(Play p)
-    {
-        TutorialController t = p.Game.tutorialController;
-        t.hasSeenNoTapMessage = t.hasSeenGoodTapMessage = t.hasSeenUpgradeMessage = t.hasSeenBoostsMessage = true;
-        t.SetTutorialProgress(8);
-        t.SetTutorialProgress(18);
-        t.SetTutorialProgress(8);
-    }
 
     // What the console shows while the lines run.
     static string Printed(Play p, params string[] lines)
@@ -73,7 +63,7 @@ public class ProfileAndTutorialTests
     public void SettingsMuteTheSoundOpenTheSocialPagesAndResetTheGame()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Run("click ProfileButton", "click SettingsTab", "wait 0.5", "click SoundToggle", "click MusicToggle");
         Assert.True(SoundManager.theSource.mute);
         p.Restart();
@@ -115,7 +105,7 @@ public class ProfileAndTutorialTests
     public void AboutShowsTheVersionAndOpensThePrivacyPage()
     {
         using var p = new Play();
-        SkipTutorial(p);
+        p.SkipTutorial();
         p.Run("click ProfileButton", "click AboutTab", "wait 0.5");
         Assert.Contains("Version: Version 1.3", p.Show("AboutPage"));
         Assert.Contains("[LegalButton]\n      LegalButtonLabel: Terms and Privacy", p.Show("ProfileSlideout"));

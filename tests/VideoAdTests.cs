@@ -138,8 +138,7 @@ public class VideoAdTests
     static Play PastTheTutorial()
     {
         var p = new Play();
-        p.Game.tutorialController.SetTutorialProgress(8);
-        p.Game.tutorialController.SetTutorialProgress(20);
+        p.SkipTutorial();
         p.Run("wait 1");
         return p;
     }
