@@ -7,7 +7,7 @@ public class CoreLoopTests
 {
     // Plays the tutorial's first part as a new player does: taps to combo x2, opens the invest tab,
     // levels the hot dog stand up to 2 and closes the menu. Stage 8 gives every HUD button back.
-    // A pause then drops the combo, x3 by then, back to x1.
+    // A pause then drops the combo, x2 by then, back to x1.
     static void PastTutorial(Play p)
     {
         while (p.Game.tutorialController.GetTutorialProgress() < 5) p.Run("click TapAreaContainer");
@@ -45,9 +45,9 @@ public class CoreLoopTests
 
         UpgradeController upgrades = p.Game.upgradeController;
         upgrades.PurchaseAnUpgrade(upgrades.GetAllUpgrades().First(u => u.UniqueName == "upgrade_tap_1"));
-        Tap(p, 3);   // three taps of 2 towards the 10 of level 1, less the decay
-        Assert.InRange(ComboPercent(p), 50, 60);
-        Tap(p, 3);
+        Tap(p, 3);   // three taps of 2 towards the 20 of level 1, less the decay
+        Assert.InRange(ComboPercent(p), 25, 30);
+        Tap(p, 9);
         Assert.Contains("ComboLevel: x2", p.Show("ComboBar"));
 
         Tap(p, 5);
@@ -181,34 +181,34 @@ public class CoreLoopTests
     {
         using var p = new Play();
         ComboController combo = p.Game.comboController;
-        for (int i = 0; i < 10; i++) combo.TapScreen();
-        Assert.Equal((10, 10f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        for (int i = 0; i < 20; i++) combo.TapScreen();
+        Assert.Equal((20, 20f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         combo.TapScreen();
-        Assert.Equal((20, 1f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
-        combo.currentProgressThroughLevel = 20;
-        combo.TapScreen();
-        Assert.Equal((40, 2f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        Assert.Equal((40, 1f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         combo.currentProgressThroughLevel = 40;
         combo.TapScreen();
+        Assert.Equal((80, 4f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         combo.currentProgressThroughLevel = 80;
         combo.TapScreen();
-        Assert.Equal((160, 8f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
-        Assert.Equal(16f, combo.GetDecayRate());
+        combo.currentProgressThroughLevel = 160;
+        combo.TapScreen();
+        Assert.Equal((320, 16f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        Assert.Equal(32f, combo.GetDecayRate());
 
         p.Run("wait 0.05");
-        Assert.Equal(8f - 16f * 0.05f, combo.currentProgressThroughLevel, 4);
+        Assert.Equal(16f - 32f * 0.05f, combo.currentProgressThroughLevel, 4);
         combo.currentProgressThroughLevel = 0;
         p.Run("wait 0.05");
-        Assert.Equal((80, 76f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        Assert.Equal((160, 152f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         combo.currentProgressThroughLevel = 0;
         p.Run("wait 0.05");
-        Assert.Equal((40, 39f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        Assert.Equal((80, 79f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         for (int level = 2; level >= 0; level--)
         {
             combo.currentProgressThroughLevel = 0;
             p.Run("wait 0.05");
         }
-        Assert.Equal((10, 0f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
+        Assert.Equal((20, 0f), (combo.GetTapsForLevel(), combo.currentProgressThroughLevel));
         Assert.Equal(1, combo.totalComboLevel);
     }
 

@@ -132,7 +132,9 @@ public class ProfileAndTutorialTests
         Assert.Equal(3, Stage(p));
         Tap(p, 5);
         Assert.Equal(4, Stage(p));
-        Tap(p, 25); // stage 4 waits for the combo's next level up, x3 by now
+        Assert.Contains("ComboLevel: x1", p.Show("ComboBar"));
+        while (Stage(p) == 4) Tap(p, 1);
+        Assert.Contains("ComboLevel: x2", p.Show("ComboBar"));
         p.Run("wait 3");
         Assert.Contains("TutorialText: Great! Now open the Invest tab.", p.Show("Tutorial"));
         Assert.Contains("! TapAreaContainer can't be tapped now", Printed(p, "click TapAreaContainer"));

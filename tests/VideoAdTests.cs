@@ -23,7 +23,7 @@ public class VideoAdTests
         p.Run("click AcceptFever", "click TapAreaContainer");
         Assert.True(FeverEffects(p).activeSelf);
         Assert.Equal("feverModeFx", FeverMusic().clip.name);
-        Assert.Contains("FeverProgress: 19%", p.Show("ComboBar"));
+        Assert.Contains("FeverProgress: 9%", p.Show("ComboBar"));
         Assert.Contains("FeverTimer: 29", p.Show("Adverts"));
 
         p.Run("wait 31");
