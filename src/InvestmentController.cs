@@ -180,12 +180,12 @@ public class InvestmentController : MonoBehaviour
 			
 			foreach(InvestmentData id in allInvestments)
 			{
-                int upgradeMult = 1;
+                double upgradeMult = 1;
 				foreach(UpgradeData ud in gameController.upgradeController.GetPurchasedInvestmentUpgrades())
 				{
 					if(ud.NameOfInvestment == id.Name)
 					{
-						upgradeMult *= (int)ud.UpgradeMultiplier;
+						upgradeMult *= ud.UpgradeMultiplier;
 					}
 				}
 

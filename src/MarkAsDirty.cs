@@ -29,4 +29,9 @@ public class MarkAsDirty : MonoBehaviour {
 
         wasActive = gameObject.activeSelf;
     }
+
+    // Update doesn't run while inactive, so the next activation is seen through this.
+    void OnDisable() {
+        wasActive = false;
+    }
 }

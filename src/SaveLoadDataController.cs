@@ -96,6 +96,8 @@ public class SaveLoadDataController : MonoBehaviour {
         
         DateTime oldDate = System.DateTime.FromBinary(temp);
         TimeSpan difference = currentDate.Subtract(oldDate);
+        // That absence is paid once; the next one counts from now.
+        PlayerPrefs.SetString("sysString", currentDate.ToBinary().ToString());
 
         double oldSC = gameController.currencyController.GetCurrentSoftCurrency();
 
@@ -114,9 +116,9 @@ public class SaveLoadDataController : MonoBehaviour {
         gameController.investmentController.MakeMoneyFromTimeSpan(difference);
     }
     
-    // Reset all saved data... this has all gameplay components being re-created from clean - doesn't do any save etc...
+    // Reset all saved data... this has all gameplay components being re-created from clean and saved, as a new game.
     public void Reset() {
-        PlayerPrefs.SetInt(hasPlayedBeforeName, 1);
+        PlayerPrefs.DeleteKey(hasPlayedBeforeName);
         PlayerPrefs.DeleteKey(newVersion);
         Setup(gameController);
     }

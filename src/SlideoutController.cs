@@ -56,6 +56,7 @@ public class SlideoutController : MonoBehaviour
 			currentState = SlideoutState.Closed ;
 			mainSlideoutTweenPos.PlayReverse() ;
 			backCollider.enabled = false ;
+			currentTab = null ;
 		}
 		else
 		{

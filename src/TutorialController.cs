@@ -123,9 +123,14 @@ public class TutorialController : MonoBehaviour
 				break;
 			case 8:
 				EventManager.StopListening("closePressed", ClosePressed);
-				// Stage 8 is the hub that stages 7, 9, 14, 15, 16, 17 and 18 return to, so it
+				// Stage 8 is the hub that stages 7, 9, 10 to 12 and 14 to 18 return to, so it
 				// removes all of their listeners and can be re-entered from any of them.
 				EventManager.StopListening("tappedScreen", TappedScreenPart5);
+				EventManager.StopListening("tappedScreen", TappedScreenPart6);
+				EventManager.StopListening("profilePressed", ProfileButtonPressed);
+				EventManager.StopListening("profileScreenDismissed", ProfileDismissed);
+				EventManager.StopListening("clubBadgeChanged", ClubBadgeChanged);
+				EventManager.StopListening("nameChanged", NameChanged);
 				EventManager.StopListening("tappedScreen", TappedScreenPart7);
 				EventManager.StopListening("closePressed", ClosePressed3);
 				EventManager.StopListening("upgradeScreenDismissed", UpgradeDismissed);
@@ -422,7 +427,9 @@ public class TutorialController : MonoBehaviour
 
 	private void TappedScreen(EventManager.BaseEventArgs baseEventArgs)
 	{
-		currentTapsOnScreen++;
+		// Added again by OnEnable, so it counts only in stage 1.
+		if(tutorialProgress == 1)
+			currentTapsOnScreen++;
 		if(currentTapsOnScreen >= 1 && tutorialProgress == 1)
 			SetTutorialProgress(2);
 	}

@@ -8,7 +8,7 @@ public class WelcomeBackPopup : GenericPopup
 	[SerializeField] UILabel moneyGainedLabel;
 	[SerializeField] UILabel youBeenGoneForLabel;
 
-	private bool timeSetOnce = false;
+	private TimeSpan timeShown;
 
 	// Methods
 	void Start()
@@ -20,7 +20,7 @@ public class WelcomeBackPopup : GenericPopup
 	{
 		moneyGainedLabel.text = LocalisationController.GetFormattedStringSpecialDouble("welcomeBack_earned", gameController.GetAmountEarnedSinceAway());
 		
-		if (!timeSetOnce)
+		if (timeShown != gameController.GetTimeSinceAway())
 		{
 			TimeSpan timeSinceLeft = gameController.GetTimeSinceAway();
 			// The thresholds are strict and the counts are truncated, so 1.9 days shows 1. A
@@ -38,9 +38,8 @@ public class WelcomeBackPopup : GenericPopup
 				youBeenGoneForLabel.text = LocalisationController.GetFormattedString("welcomeBack_desc", ((int)timeSinceLeft.TotalMinutes).ToString());
 			}
 
-			// Never reset, so later showings keep the first duration, while the money label still
-			// refreshes every frame.
-			timeSetOnce = true;
+			// Set again when a new absence is told, while the money label refreshes every frame.
+			timeShown = timeSinceLeft;
 		}
 	}
 }

@@ -111,6 +111,11 @@ public class CoreLoopTests
         p.Game.investmentController.PurchaseInvestment(p.Game.investmentController.GetOneInvestmentByName("investments_hotdogs"), 10);
         p.Run("click MilestonesButton", "click MilestonesButton", "wait 0.5");
         Assert.Contains("Name: Hot Dog Stand\n    Goal: Reach level 25\n    Bonus: x2\n    Progress: 13%", p.Show("MilestonesPage"));
+
+        // Closed by ToggleSlideout, it opens again from the same tab.
+        p.Game.mainSlideoutController.ToggleSlideout();
+        p.Run("wait 0.5", "click MilestonesButton");
+        Assert.Equal(SlideoutController.SlideoutState.Open, p.Game.mainSlideoutController.currentState);
     }
 
     [Fact]

@@ -92,6 +92,10 @@ public class PersistenceTests
         string shown = p.Show("WelcomeBackPopup");
         Assert.Contains("WelcomeBackEarned: $" + DoubleFormatter.Format(minutes * 60), shown);
         Assert.Contains("WelcomeBackAway: You were away for " + away, shown);
+        p.Run("pause");
+        Away(TimeSpan.FromHours(5));
+        p.Run("resume");
+        Assert.Contains("WelcomeBackAway: You were away for 5 hours", p.Show("WelcomeBackPopup"));
 
         // A quit within 20 s of that start keeps what the time away paid.
         money = Money(p);

@@ -93,12 +93,19 @@ public class ProfileAndTutorialTests
         Assert.Contains("AreYouSureText: Are you sure?", p.Show("Popups"));
         Assert.Contains("YesResetLabel: Yes", p.Show("Popups"));
         Assert.Contains("NoResetLabel: No", p.Show("Popups"));
+        // The away time saved is an hour old: of the claim's two loads, the second pays none of it again.
+        PlayerPrefs.SetString("sysString", DateTime.Now.AddHours(-1).ToBinary().ToString());
         p.Run("click YesReset", "wait 1");
         Assert.Equal(new[] { 1 }.Concat(Enumerable.Repeat(0, 6)), p.Game.investmentController.GetAllInvestments().Select(i => i.level));
         Assert.DoesNotContain(p.Game.managerController.GetAllManagers(), m => m.IsOwned);
         Assert.DoesNotContain(p.Game.upgradeController.GetAllUpgrades(), u => u.IsOwned);
         Assert.Contains("lvl1_stadium", p.Show("Stadium"));
         Assert.InRange(p.Game.currencyController.GetCurrentSoftCurrency(), 10, 15);
+
+        // Space, the developers' key, starts a new game: the investors go and the tutorial begins.
+        p.Run("key space", "wait 1");
+        Assert.Equal(0, p.Game.investorController.GetAllInvestors());
+        Assert.Equal(1, Stage(p));
     }
 
     [Fact]
@@ -159,6 +166,25 @@ public class ProfileAndTutorialTests
         p.Restart();
         p.Run("wait 0.5");
         Assert.False(p.Game.tutorialController.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void EachTutorialListenerActsOnlyInItsStages()
+    {
+        using var p = new Play();
+        p.Game.tutorialController.SetTutorialProgress(8);
+        p.Restart();
+        p.Run("wait 0.5");
+        Tap(p, 29);
+        Assert.Equal(8, Stage(p));
+        Tap(p, 1);
+        Assert.Equal(10, Stage(p));
+
+        // Leaving the profile in stage 11 goes back to stage 8, and the profile lesson ends there.
+        p.Run("click ProfileButton", "wait 0.5", "click ProfileCloseButton", "wait 0.5");
+        Assert.Equal(8, Stage(p));
+        p.Run("click ProfileButton", "wait 0.5", "click BadgeRight", "type ClubNameInput Rovers", "click ProfileCloseButton");
+        Assert.Equal(new[] { 8, 8 }, new[] { Stage(p), p.Game.tutorialController.GetSafeTutorialProgress() });
     }
 
     [Theory]
