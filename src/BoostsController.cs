@@ -68,8 +68,7 @@ public class BoostsController : MonoBehaviour
 	/// </summary>
 	public void AddToTotalBoostsPurchased(int amountToAdd)
 	{
-		double doubleAdder = amountToAdd;
-		totalBoostsPurchased *= doubleAdder;
+		totalBoostsPurchased *= amountToAdd;
 		gameController.saveLoadController.SaveBoostMultiplier();
 	}
 

@@ -75,7 +75,7 @@ public class ComboController : MonoBehaviour
 
 	public int GetTapsForLevel()
 	{
-		return (int)(tapData[0].BaseTapsForNextLevel * Mathf.Pow((float)tapData[0].TapsForNextLevelMultiplier, currentComboLevel - 1));
+		return (int)(tapData[0].BaseTapsForNextLevel * Mathf.Pow(tapData[0].TapsForNextLevelMultiplier, currentComboLevel - 1));
 	}
 
 	public float GetDecayRate()

@@ -33,7 +33,7 @@ public class FanSpawner : MonoBehaviour {
             }
             //If there aren't any ready in the entire gameobject list, create a new one
             if (!isWaypointMoverReady && fansList.Count < maxFans) {
-                GameObject fanTemp = (GameObject)NGUITools.AddChild(parentOfFans, fan);
+                GameObject fanTemp = NGUITools.AddChild(parentOfFans, fan);
                 fansList.Add(fanTemp);
             }
             gameController.fanController.Spawned();

@@ -66,7 +66,7 @@ public class GameController : MonoBehaviour
     {
 		metaHolder = DeserialiseDataIntoMetadataHolder();
 		ExperimentsController.InitialiseExperiments(metaHolder.Experiments);
-		metaHolder.SetHardCurrencyBundle((int) ExperimentsController.CurrentHardCurrencyExperimentData.VariantInteger);
+		metaHolder.SetHardCurrencyBundle(ExperimentsController.CurrentHardCurrencyExperimentData.VariantInteger);
 		
 		TextAsset locText = Resources.Load("LocalisationData") as TextAsset;
 
@@ -83,28 +83,28 @@ public class GameController : MonoBehaviour
         notificationController = gameObject.AddComponent<LocalNotificationsController>();
 		
         SoundManager.Setup();
-        investmentController = gameObject.AddComponent<InvestmentController>() as InvestmentController;
+        investmentController = gameObject.AddComponent<InvestmentController>();
         investmentController.AssignAllInvestments(metaHolder.Investment, metaHolder.Milestones, this);
-        managerController = gameObject.AddComponent<ManagerController>() as ManagerController;
+        managerController = gameObject.AddComponent<ManagerController>();
         managerController.AssignAllManagers(metaHolder.Manager, this);
-        upgradeController = gameObject.AddComponent<UpgradeController>() as UpgradeController;
+        upgradeController = gameObject.AddComponent<UpgradeController>();
         upgradeController.AssignAllUpgrades(metaHolder.Upgrade, this);
-        investorController = gameObject.AddComponent<InvestorController>() as InvestorController;
+        investorController = gameObject.AddComponent<InvestorController>();
         investorController.SetData(metaHolder.Investors, this);
-        currencyController = gameObject.AddComponent<CurrencyController>() as CurrencyController;
+        currencyController = gameObject.AddComponent<CurrencyController>();
         currencyController.SetData(this, metaHolder.SelectedHCBundles);
-        comboController = gameObject.AddComponent<ComboController>() as ComboController;
+        comboController = gameObject.AddComponent<ComboController>();
         comboController.AssignData(metaHolder.Tap, this);
-        advertController = gameObject.AddComponent<AdvertController>() as AdvertController;
+        advertController = gameObject.AddComponent<AdvertController>();
         advertController.SetData(metaHolder.Advert, this);
-        tVDealModeController = gameObject.AddComponent<TVDealModeController>() as TVDealModeController;
+        tVDealModeController = gameObject.AddComponent<TVDealModeController>();
         tVDealModeController.SetData(this);
-        boostsController = gameObject.AddComponent<BoostsController>() as BoostsController;
+        boostsController = gameObject.AddComponent<BoostsController>();
         boostsController.SetData(metaHolder.Boosts, this);
-        socialController = gameObject.AddComponent<SocialController>() as SocialController;
+        socialController = gameObject.AddComponent<SocialController>();
         SetupAchievements();
 
-        fanController = gameObject.AddComponent<FanController>() as FanController;
+        fanController = gameObject.AddComponent<FanController>();
         fanController.SetData(metaHolder.FanSpawner, this);
 
         iapController = gameObject.AddComponent<IAPController>();
@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour
 
         isWaitingForMoney = false;
 
-        saveLoadController = gameObject.AddComponent<SaveLoadDataController>() as SaveLoadDataController;
+        saveLoadController = gameObject.AddComponent<SaveLoadDataController>();
         saveLoadController.Setup(this);
 
         SocialPageGoTo = gameObject.AddComponent<GoToSocialPage>();

@@ -59,6 +59,6 @@ public class LocalNotificationsController : MonoBehaviour {
     }
 
     private int GetSecondsFromHours(int hours) {
-        return (int)new TimeSpan((int)hours, 0, 0).TotalSeconds;
+        return (int)new TimeSpan(hours, 0, 0).TotalSeconds;
     }
 }

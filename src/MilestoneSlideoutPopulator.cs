@@ -49,9 +49,7 @@ public class MilestoneSlideoutPopulator : BaseSlideout
 		
 		allCells = new List<GameObject>() ;
 		
-		List<InvestmentController.MilestoneDataForUseInMenus> arrayToUse = gameController.investmentController.GetMilestoneDataForInvestments() ;
-		
-		foreach (InvestmentController.MilestoneDataForUseInMenus md in arrayToUse)
+		foreach (InvestmentController.MilestoneDataForUseInMenus md in gameController.investmentController.GetMilestoneDataForInvestments())
 		{
 			GameObject go = NGUITools.AddChild(table.gameObject, singleCell) ;
 			

@@ -183,7 +183,7 @@ public class SaveLoadDataController : MonoBehaviour {
 
         PlayerPrefs.SetString(softCurrency, 1111111.ToString());
         PlayerPrefs.SetString(totalInvestorsName, gameController.investorController.GetAllInvestors().ToString());
-        PlayerPrefs.SetInt(hardCurrency, (int)22222);
+        PlayerPrefs.SetInt(hardCurrency, 22222);
 
         Debug.Log("Saved");
         // Save all the prefer stuff

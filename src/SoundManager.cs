@@ -40,7 +40,7 @@ public class SoundManager : MonoBehaviour {
     }
 
     private static void LoadOnStart(){
-        feverAudioSourceObject = (GameObject)Instantiate((GameObject)Resources.Load("Assets/Prefabs/FeverAudioSource", typeof(GameObject)));
+        feverAudioSourceObject = Instantiate((GameObject)Resources.Load("Assets/Prefabs/FeverAudioSource", typeof(GameObject)));
         tapSound = Resources.Load<AudioClip>("Assets/Audio/tapFx");
         buttonYesSound = Resources.Load<AudioClip>("Assets/Audio/Forward");
         buttonNoSound = Resources.Load<AudioClip>("Assets/Audio/Backward");

@@ -105,7 +105,7 @@ public class StaffSlideoutPopulator : BaseSlideout
         {
             // This is a reference comparison, which finds the cell showing the exact item just
             // bought.
-            if (cell.GetComponent<SingleCell>().GetPurchasableItem() == (PurchasableItem)data)
+            if (cell.GetComponent<SingleCell>().GetPurchasableItem() == data)
             {
                 ManagerData temp = data as ManagerData;
                 // The bought manager is replaced by the next unowned one of the same type.

@@ -20,7 +20,7 @@ public class TextureAnimator : MonoBehaviour {
 	void Start () {
 		Texture2D texture = new Texture2D(2,2);
 		texture.LoadImage (bytesArrays [0].bytes);
-		textureToChange.mainTexture = (Texture)texture;
+		textureToChange.mainTexture = texture;
 	}
 	
 	// Update is called once per frame
