@@ -11,10 +11,10 @@ public class AnalyticsController : MonoBehaviour {
 	{
 		ListenForEvents();
 
-		InitialiseManadatoryCustomEventParameters();
+		InitialiseMandatoryCustomEventParameters();
 	}
 
-	void InitialiseManadatoryCustomEventParameters()
+	void InitialiseMandatoryCustomEventParameters()
 	{
 		mandatoryCustomEventParams = new Dictionary<string, object>();
 		mandatoryCustomEventParams.Add("Hard_Currency_Experiment_Group", ExperimentsController.CurrentHardCurrencyExperimentData.Group);

@@ -17,7 +17,7 @@ public class InvestmentController : MonoBehaviour
 	private List<MilestoneData> allMilestones;
 	
 	private bool haveInvestmentsChanged = false;
-	private double incomePerFan = 0;
+	private double incomeOfAllInvestments = 0;
 
 	private GameController gameController;
 
@@ -194,11 +194,11 @@ public class InvestmentController : MonoBehaviour
                 totalIncome += id.GetTotalValue() * milestoneMult * upgradeMult * gameController.boostsController.GetTotalBoostMultiplier();
 			}
 
-			incomePerFan = totalIncome;
+			incomeOfAllInvestments = totalIncome;
 			haveInvestmentsChanged = false;
 		}
 		
-		return incomePerFan;
+		return incomeOfAllInvestments;
 	}
 
 	public void PurchaseInvestment(InvestmentData whichOne, int amountToPurchase)

@@ -7,16 +7,16 @@ public class InvestorData
     public string Divisor;
     public double InvestorMultiplierPercent;
 
-    private double divisorBI;
+    private double parsedDivisor;
 
 	/// <summary>
 	/// Parses Divisor once and caches it. A value that parses to 0 is parsed again on every call.
 	/// </summary>
 	public double GetDivisor() {
-		if (divisorBI == 0) {
-			divisorBI = System.Convert.ToDouble(Divisor);
+		if (parsedDivisor == 0) {
+			parsedDivisor = System.Convert.ToDouble(Divisor);
 		}
 		
-		return divisorBI;
+		return parsedDivisor;
 	}
 }

@@ -4,7 +4,7 @@ public class MarkAsDirty : MonoBehaviour {
     [SerializeField]
     private UILabel labelToMark;
     private float waitForTime = 2.0f;
-    private float currenTime = 0.0f;
+    private float currentTime = 0.0f;
 
     private bool wasActive = false;
     private bool setToRunLogic = false;
@@ -16,13 +16,13 @@ public class MarkAsDirty : MonoBehaviour {
         }
 
         if (setToRunLogic == true) {
-            currenTime += Time.deltaTime;
+            currentTime += Time.deltaTime;
 
-            if (currenTime < waitForTime) {
+            if (currentTime < waitForTime) {
                 labelToMark.SetDirty();
             }
             else {
-                currenTime = 0.0f;
+                currentTime = 0.0f;
                 setToRunLogic = false;
             }
         }

@@ -21,7 +21,7 @@ public class SaveLoadDataController : MonoBehaviour {
     private string totalInvestorsName = "TotalInvestors";
     private string boostMultiplier = "BoostMultiplier";
     private string boostMultiplierDouble = "BoostMultiplierDouble";
-    private string setTutorial = "TutorialProgress";
+    private string tutorialProgress = "TutorialProgress";
     private string achievementPrefix = "Achievement";
     private string sfxMuteStatus = "SFXStatus";
     private string musicMuteStatus = "MusicStatus";
@@ -67,14 +67,14 @@ public class SaveLoadDataController : MonoBehaviour {
     void TVDealLoading() {
         currentDate = System.DateTime.Now;
 
-        long temp = 0;
+        long savedDateBinary = 0;
         if (PlayerPrefs.HasKey(tvDealtimer)) {
-            temp = Convert.ToInt64(PlayerPrefs.GetString(tvDealtimer));
+            savedDateBinary = Convert.ToInt64(PlayerPrefs.GetString(tvDealtimer));
         } else {
-            temp = System.DateTime.Now.ToBinary();
+            savedDateBinary = System.DateTime.Now.ToBinary();
         }
         
-        DateTime oldDate = System.DateTime.FromBinary(temp);
+        DateTime oldDate = System.DateTime.FromBinary(savedDateBinary);
         TimeSpan difference = currentDate.Subtract(oldDate);
 
 
@@ -87,14 +87,14 @@ public class SaveLoadDataController : MonoBehaviour {
     	// The data is saved in UTC.
         currentDate = System.DateTime.Now;
 
-        long temp = 0;
+        long savedDateBinary = 0;
         if (PlayerPrefs.HasKey("sysString")) {
-            temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
+            savedDateBinary = Convert.ToInt64(PlayerPrefs.GetString("sysString"));
         } else {
-            temp = System.DateTime.Now.ToBinary();
+            savedDateBinary = System.DateTime.Now.ToBinary();
         }
         
-        DateTime oldDate = System.DateTime.FromBinary(temp);
+        DateTime oldDate = System.DateTime.FromBinary(savedDateBinary);
         TimeSpan difference = currentDate.Subtract(oldDate);
         // That absence is paid once; the next one counts from now.
         PlayerPrefs.SetString("sysString", currentDate.ToBinary().ToString());
@@ -311,7 +311,7 @@ public class SaveLoadDataController : MonoBehaviour {
     
     public void SaveTutorialStatus() {
         // Save the Tutorial Progress
-        PlayerPrefs.SetInt(setTutorial, gameController.tutorialController.GetSafeTutorialProgress());
+        PlayerPrefs.SetInt(tutorialProgress, gameController.tutorialController.GetSafeTutorialProgress());
         PlayerPrefs.SetInt("hasSeenBoosts", Convert.ToInt32(gameController.tutorialController.hasSeenBoostsMessage));
         PlayerPrefs.SetInt("hasSeenGoodTap", Convert.ToInt32(gameController.tutorialController.hasSeenGoodTapMessage));
         PlayerPrefs.SetInt("hasSeenHCMenu", Convert.ToInt32(gameController.tutorialController.hasSeenHCMenuMessage));
@@ -382,7 +382,7 @@ public class SaveLoadDataController : MonoBehaviour {
         gameController.SetStadiumName(PlayerPrefs.GetString(stadiumName));
         gameController.SetClubIcon(PlayerPrefs.GetInt(clubIconName));
         
-        gameController.tutorialController.SetTutorialProgressThenDelayDisplay(PlayerPrefs.GetInt(setTutorial), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenNoTapMessage")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenGoodTap")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenUpgradeMessage")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenBoosts")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenHCMenu")), 0.1f);
+        gameController.tutorialController.SetTutorialProgressThenDelayDisplay(PlayerPrefs.GetInt(tutorialProgress), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenNoTapMessage")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenGoodTap")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenUpgradeMessage")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenBoosts")), Convert.ToBoolean(PlayerPrefs.GetInt("hasSeenHCMenu")), 0.1f);
 
         SoundManager.ToggleMuteTheAudioSource(PlayerPrefs.GetInt(sfxMuteStatus)); 
         SoundManager.ToggleMuteFeverAudioSource(PlayerPrefs.GetInt(musicMuteStatus));

@@ -104,7 +104,7 @@ public class SingleCell : MonoBehaviour
 
 	private bool overrideCanAfford = false ;
 
-	private float heldButton = 0 ;
+	private float heldTime = 0 ;
 
 	private int whichState = 0 ;
 
@@ -182,7 +182,7 @@ public class SingleCell : MonoBehaviour
 		upgradeCostBuyButton.text = cant_upgradeCostBuyButton.text = costPrefix + DoubleFormatter.Format(_upgradeCost) ;
 	}
 
-	private void SetSprite (string zeName, PurchasableItem pI)
+	private void SetSprite (string spriteName, PurchasableItem pI)
 	{
 		UISprite spriteToUse = investmentIcon ;
 
@@ -235,7 +235,7 @@ public class SingleCell : MonoBehaviour
 
 		int currentWidth = spriteToUse.width ;
 		int currentHeight = spriteToUse.height ;
-		spriteToUse.spriteName = zeName ;
+		spriteToUse.spriteName = spriteName ;
 		spriteToUse.keepAspectRatio = UIWidget.AspectRatioSource.Free ;
 		spriteToUse.MakePixelPerfect() ;
 		if (spriteToUse.width >= spriteToUse.height)
@@ -321,7 +321,7 @@ public class SingleCell : MonoBehaviour
 			}
 			else
 			{
-				heldButton = 0 ;
+				heldTime = 0 ;
 				whichState = 0 ;
 				forceStopRackup = false ;
 			}
@@ -380,12 +380,12 @@ public class SingleCell : MonoBehaviour
 			InvestmentData investmentDataCheck = purchasableItem as InvestmentData ;
 			if (investmentDataCheck != null)
 			{
-				heldButton += Time.deltaTime ;
+				heldTime += Time.deltaTime ;
 				currentTimeBetweenEffectSpawns -= Time.deltaTime ;
 				
 				if (whichState == 0)
 				{
-					if (heldButton >= timeTillFirstTick)
+					if (heldTime >= timeTillFirstTick)
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
@@ -393,7 +393,7 @@ public class SingleCell : MonoBehaviour
 						
 						parentSlideout.Repopulate(purchasableItem) ;
 						
-						heldButton = 0 ;
+						heldTime = 0 ;
 						whichState += 1 ;
 
 						SoundManager.ResetScaleCounter() ;
@@ -402,7 +402,7 @@ public class SingleCell : MonoBehaviour
 				}
 				else if (whichState == 1)
 				{
-					if (heldButton >= timeTillSecondTick)
+					if (heldTime >= timeTillSecondTick)
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
@@ -410,7 +410,7 @@ public class SingleCell : MonoBehaviour
 						
 						parentSlideout.Repopulate(purchasableItem) ;
 						
-						heldButton = 0 ;
+						heldTime = 0 ;
 						whichState += 1 ;
 
 						SoundManager.PlayNextInScale() ;
@@ -418,7 +418,7 @@ public class SingleCell : MonoBehaviour
 				}
 				else if (whichState == 2)
 				{
-					if (heldButton >= timeTillThirdTick)
+					if (heldTime >= timeTillThirdTick)
 					{
 						gameController.investmentController.PurchaseInvestment(investmentDataCheck, 1) ;
 						
@@ -426,7 +426,7 @@ public class SingleCell : MonoBehaviour
 						
 						parentSlideout.Repopulate(purchasableItem) ;
 
-						heldButton = 0 ;
+						heldTime = 0 ;
 
 						SoundManager.PlayNextInScale() ;
 					}
@@ -471,10 +471,10 @@ public class SingleCell : MonoBehaviour
 		
 		if (investmentDataCheck != null) 
 		{
-			float tempValue = progressBar.value ;
+			float previousProgress = progressBar.value ;
 			progressBar.value = gameController.investmentController.GetMilestoneProgressOfInvestment(investmentDataCheck);
 			cant_progressBar.value = progressBar.value ;
-			if (tempValue > progressBar.value)
+			if (previousProgress > progressBar.value)
 			{
 				forceStopRackup = true ;
 				milestoneAnimationObject.gameObject.SetActive(true) ;

@@ -39,11 +39,11 @@ public class SlideoutController : MonoBehaviour
 	{
 		currentState = SlideoutState.Closed ;
 
-		float withAdj = UIRoot.GetPixelSizeAdjustment(mainSlideoutWidget.gameObject) ;
+		float pixelAdjustment = UIRoot.GetPixelSizeAdjustment(mainSlideoutWidget.gameObject) ;
 
-		mainSlideoutWidget.width = Mathf.CeilToInt(NGUITools.screenSize.x * withAdj) ;
+		mainSlideoutWidget.width = Mathf.CeilToInt(NGUITools.screenSize.x * pixelAdjustment) ;
 
-		mainSlideoutTweenPos.from = new Vector3(mainSlideoutWidget.transform.localPosition.x, -((NGUITools.screenSize.y * withAdj) + mainSlideoutWidget.height) + distanceBetween.height) ;
+		mainSlideoutTweenPos.from = new Vector3(mainSlideoutWidget.transform.localPosition.x, -((NGUITools.screenSize.y * pixelAdjustment) + mainSlideoutWidget.height) + distanceBetween.height) ;
 		mainSlideoutTweenPos.to = new Vector3(mainSlideoutWidget.transform.localPosition.x, 0) ;
 		mainSlideoutTweenPos.duration = 0.3f ;
 		mainSlideoutTweenPos.ResetToBeginning() ;

@@ -66,16 +66,16 @@ public class SoundManager : MonoBehaviour {
         theSource.PlayOneShot(tickOverSound, volume);
     }
 
-    public static void ToggleMuteTheAudioSource(int togs) {
-        if (togs == 0) {
+    public static void ToggleMuteTheAudioSource(int muteStatus) {
+        if (muteStatus == 0) {
             ToggleMuteTheAudioSource(true);
         } else {
             ToggleMuteTheAudioSource(false);
         }
     }
     
-    public static void ToggleMuteFeverAudioSource(int togs) {
-        if (togs == 0) {
+    public static void ToggleMuteFeverAudioSource(int muteStatus) {
+        if (muteStatus == 0) {
             ToggleMuteFeverAudioSource(true);
         } else {
             ToggleMuteFeverAudioSource(false);

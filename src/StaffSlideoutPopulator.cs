@@ -107,12 +107,12 @@ public class StaffSlideoutPopulator : BaseSlideout
             // bought.
             if (cell.GetComponent<SingleCell>().GetPurchasableItem() == data)
             {
-                ManagerData temp = data as ManagerData;
+                ManagerData manager = data as ManagerData;
                 // The bought manager is replaced by the next unowned one of the same type.
-                temp = gameController.managerController.GetNextUnownedManagerOfType(temp.Type);
-                if (temp != null)
+                manager = gameController.managerController.GetNextUnownedManagerOfType(manager.Type);
+                if (manager != null)
                 {
-                    cell.GetComponent<SingleCell>().SetupCell(this, gameController, temp, temp.SpriteName, LocalisationController.GetString("hire"), temp.GetCost(), temp.Name, temp.Type + "_title", LocalisationController.GetFormattedString("increaseMinCombo", "1"), gameController.currencyController, scrollView, true);
+                    cell.GetComponent<SingleCell>().SetupCell(this, gameController, manager, manager.SpriteName, LocalisationController.GetString("hire"), manager.GetCost(), manager.Name, manager.Type + "_title", LocalisationController.GetFormattedString("increaseMinCombo", "1"), gameController.currencyController, scrollView, true);
                 }
                 else
                 {

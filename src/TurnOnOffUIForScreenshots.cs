@@ -9,7 +9,7 @@ public class TurnOnOffUIForScreenshots : MonoBehaviour {
     [SerializeField]
     private GameController gc;
 
-    private int yoyo = 1;
+    private int stadiumLevel = 1;
 
 
 	public void ToggleUI(){
@@ -18,18 +18,18 @@ public class TurnOnOffUIForScreenshots : MonoBehaviour {
 	}
 
     public void DownGradeStadium() {
-        yoyo--;
-        if (yoyo < 1) {
-            yoyo = 8;
+        stadiumLevel--;
+        if (stadiumLevel < 1) {
+            stadiumLevel = 8;
         }
-        gc.upgradeController.SetCurrentStadiumPrefab(yoyo);
+        gc.upgradeController.SetCurrentStadiumPrefab(stadiumLevel);
     }
 
     public void UpgradeStadium() {
-        yoyo++;
-        if (yoyo > 8) {
-            yoyo = 1;
+        stadiumLevel++;
+        if (stadiumLevel > 8) {
+            stadiumLevel = 1;
         }
-        gc.upgradeController.SetCurrentStadiumPrefab(yoyo);
+        gc.upgradeController.SetCurrentStadiumPrefab(stadiumLevel);
     }
 }

@@ -60,7 +60,7 @@ public class TutorialController : MonoBehaviour
 		
 		tutorialProgress = toWhere;
 		// The old text is kept to decide below whether the typewriter restarts.
-		string currentTutortialText = tutorialText.text;
+		string previousTutorialText = tutorialText.text;
 
 		switch(tutorialProgress)
 		{
@@ -342,7 +342,7 @@ public class TutorialController : MonoBehaviour
 		EventManager.TriggerEvent(tutorialStageStartedEventName, newArgs);
 
 		// if the text has changed, then start the typewriter - but not always!
-		if (currentTutortialText != tutorialText.text && currentTutortialText != "tutorial text here")
+		if (previousTutorialText != tutorialText.text && previousTutorialText != "tutorial text here")
 		{
 			// Replays only when the text changed and the old text was not the literal "tutorial
 			// text here".

@@ -224,9 +224,9 @@ public class UpgradeController : MonoBehaviour
     /// A level of 3 gives "Assets/Prefabs/Stadiums/lvl3_stadium". ignoreStadiumUpgrade is left as
     /// it was.
     /// </summary>
-    public void SetCurrentStadiumPrefab(int data)
+    public void SetCurrentStadiumPrefab(int level)
     {
-        stadiumPrefabPath = "Assets/Prefabs/Stadiums/lvl" + data + "_stadium";
+        stadiumPrefabPath = "Assets/Prefabs/Stadiums/lvl" + level + "_stadium";
     }
 
     /// <summary>
