@@ -242,7 +242,7 @@ public class GameController : MonoBehaviour
 
         double amount 
             = investmentController.GetIncomeOfAllInvestments()
-            * investmentController.GetMilestoneBonusAmountForAllInvesmentsBeingAtCertainLevel()
+            * investmentController.GetMilestoneBonusAmountForAllInvestmentsBeingAtCertainLevel()
             * investorController.GetInvestorBoost()
             * tVDealModeController.GetTVDealModeMultiplier()
             * comboController.totalComboLevel

@@ -8,8 +8,8 @@ public class IAPController : MonoBehaviour, IStoreListener
     private State m_State;
     private IStoreController m_StoreController;
     private IExtensionProvider m_ExtensionProvider;
-    public event Action OnInitialiazitionSucceeeded;
-    public event Action<InitializationFailureReason> OnInitialiazitionFailure;
+    public event Action OnInitializationSucceeded;
+    public event Action<InitializationFailureReason> OnInitializationFailure;
     public event Action<Product, PurchaseFailureReason> OnPurchaseFailure;
     public event Action<Product> OnPurchaseSucceeded;
 
@@ -56,7 +56,7 @@ public class IAPController : MonoBehaviour, IStoreListener
     public void OnInitializeFailed(InitializationFailureReason error)
     {
         Debug.LogError("Initialization failed due to [" + error + "]");
-        NullCheckCall(OnInitialiazitionFailure, error);
+        NullCheckCall(OnInitializationFailure, error);
     }
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
@@ -84,8 +84,8 @@ public class IAPController : MonoBehaviour, IStoreListener
         m_StoreController = controller;
         m_ExtensionProvider = extensions;
         m_State = State.INITIALIZED;
-        if(OnInitialiazitionSucceeeded != null)
-            OnInitialiazitionSucceeeded();
+        if(OnInitializationSucceeded != null)
+            OnInitializationSucceeded();
     }
 
     public List<UnityEngine.Purchasing.Product> GetAvailableInAppPurchases()

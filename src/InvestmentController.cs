@@ -77,7 +77,7 @@ public class InvestmentController : MonoBehaviour
         return returnList;
     }
 
-    public int GetMilestoneBonusAmountForAllInvesmentsBeingAtCertainLevel()
+    public int GetMilestoneBonusAmountForAllInvestmentsBeingAtCertainLevel()
     {
         double totesMilestoneBonus = 1;
         bool shouldThisBeDone = false;
@@ -242,7 +242,7 @@ public class InvestmentController : MonoBehaviour
 	{
 		double currencyCreated = 0;
 		
-		currencyCreated += timeSpent.TotalSeconds * GetIncomeOfAllInvestments() * GetMilestoneBonusAmountForAllInvesmentsBeingAtCertainLevel() * gameController.investorController.GetInvestorBoost() * gameController.upgradeController.GetStadiumUpgradeMultiplier() * (gameController.managerController.GetManagerComboAmount() + 1);
+		currencyCreated += timeSpent.TotalSeconds * GetIncomeOfAllInvestments() * GetMilestoneBonusAmountForAllInvestmentsBeingAtCertainLevel() * gameController.investorController.GetInvestorBoost() * gameController.upgradeController.GetStadiumUpgradeMultiplier() * (gameController.managerController.GetManagerComboAmount() + 1);
 
 		gameController.currencyController.AddCurrency(currencyCreated);
 	}

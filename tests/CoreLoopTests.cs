@@ -244,9 +244,9 @@ public class CoreLoopTests
         InvestmentData scarves = investments.GetOneInvestmentByName("investments_scarves");
         Assert.Equal(bonus, investments.GetMilestoneBonusAmount(scarves));
         Assert.Equal(progress, investments.GetMilestoneProgressOfInvestment(scarves), 5);
-        Assert.Equal(allBonus, investments.GetMilestoneBonusAmountForAllInvesmentsBeingAtCertainLevel());
+        Assert.Equal(allBonus, investments.GetMilestoneBonusAmountForAllInvestmentsBeingAtCertainLevel());
         scarves.level = level - 1;
-        Assert.Equal(allBonusOneBehind, investments.GetMilestoneBonusAmountForAllInvesmentsBeingAtCertainLevel());
+        Assert.Equal(allBonusOneBehind, investments.GetMilestoneBonusAmountForAllInvestmentsBeingAtCertainLevel());
     }
 
     [Fact]
