@@ -15,7 +15,6 @@ public class ProfileAndTutorialTests
         for (int i = 0; i < times; i++) p.Run("click TapAreaContainer");
     }
 
-
     // What the console shows while the lines run.
     static string Printed(Play p, params string[] lines)
     {
